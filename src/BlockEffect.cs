@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BlockEffect : MonoBehaviour
+{
+    public string effectName;
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class FailAchievementSetting: LevelAchievement
+{
+    public string achievement;
+    public int failCount;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SuccessAchievementSetting
+{
+    public string achievement;
+    public int levelNumber;
+}
