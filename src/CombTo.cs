@@ -1,0 +1,5 @@
+public class CombTo
+{
+    public GameCharacter _char;
+    public string comb;
+}

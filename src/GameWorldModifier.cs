@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class GameWorldModifier : MonoBehaviour
+{
+    public abstract void Modify(GameWorld world);
+}

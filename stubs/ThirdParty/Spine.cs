@@ -1,0 +1,17 @@
+// Stand-in for the Spine runtime's SkeletonAnimation: it only keeps the animation it was told to
+// play.
+using UnityEngine;
+
+namespace Spine.Unity
+{
+    public class SkeletonAnimation : MonoBehaviour
+    {
+        public string AnimationName;
+        public bool valid { get; private set; }
+
+        public void Initialize(bool overwrite)
+        {
+            valid = true;
+        }
+    }
+}
