@@ -1,5 +1,9 @@
 using System.Collections.Generic;
 
+/// <summary>
+/// One character of the game: its readings, the effect the level gives it, and the patterns it
+/// takes part in, each with the character that pattern merges into.
+/// </summary>
 public class GameCharacter
 {
     public string _char;
@@ -9,6 +13,10 @@ public class GameCharacter
 
     public static string GetPinyinString(string[] pinyin)
     {
-        return pinyin == null ? "" : string.Join(" / ", pinyin);
+        if (pinyin == null)
+        {
+            return "";
+        }
+        return string.Join(" / ", pinyin);
     }
 }
