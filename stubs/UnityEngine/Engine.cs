@@ -291,7 +291,7 @@ namespace UnityEngine
                 foreach (var item in (IList)value) list.Add(CopyValue(item, map));
                 return list;
             }
-            if (type.IsSerializable)
+            if (type.IsSerializable && type.Assembly != typeof(object).Assembly)
             {
                 var copy = Activator.CreateInstance(type, true);
                 for (var t = type; t != null && t != typeof(object); t = t.BaseType)
