@@ -24,7 +24,7 @@ public class GameSetting
 
     private Levels levels;
     private Levels specialLevels;
-    private Comb comb;
+    public Comb comb { get; private set; }
     private Pinyin pinyin;
     private Dictionary<string, GameCharacter> characters = new Dictionary<string, GameCharacter>();
 

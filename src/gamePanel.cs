@@ -75,7 +75,7 @@ public class GamePanel : MonoBehaviour
     }
 #region 生成单词
     public bool canFallNewWord { get {
-            return IsCollision(spawnX, spawnY - 1);
+            return !IsCollision(spawnX, spawnY - 1);
         } 
     }
     public void FallNewWord(GameCharacter word)
@@ -462,7 +462,7 @@ public class GamePanel : MonoBehaviour
             var combs = FindComb(word, g.x, g.y);
             for (int j = 0; j < combs.Length; j++)
             {
-                if (targets.IndexOf(combs[j].equation._char) > 0)
+                if (targets.IndexOf(combs[j].equation._char) >= 0)
                 {
                     positions.Add(g);
                     break;
