@@ -127,11 +127,13 @@ public class Host
             var p = go.transform.position;
             string at = go.name + " (" + p.x.ToString("0", CultureInfo.InvariantCulture) + ", " + p.y.ToString("0", CultureInfo.InvariantCulture) + ")";
             var sprite = go.GetComponent<SpriteRenderer>();
-            if (sprite && sprite.enabled) Console.WriteLine("[show] " + at + " sprite " + (sprite.sprite ? sprite.sprite.name : "-") + " " + sprite.color);
+            if (sprite && sprite.enabled) Console.WriteLine("[show] " + at + " sprite " + (sprite.sprite ? sprite.sprite.name : "-") + " " + sprite.color + " size " + sprite.size.x.ToString("0", CultureInfo.InvariantCulture) + "x" + sprite.size.y.ToString("0", CultureInfo.InvariantCulture));
             var text = go.GetComponent<TextMesh>();
             if (text && text.text != "") Console.WriteLine("[show] " + at + " text \"" + text.text.Replace("\n", "\\n") + "\" " + text.color);
             var tmp = go.GetComponent<TMPro.TextMeshPro>();
             if (tmp && tmp.enabled && tmp.text != "") Console.WriteLine("[show] " + at + " text \"" + tmp.text.Replace("\n", "\\n") + "\" " + tmp.color);
+            var animator = go.GetComponent<Animator>();
+            if (animator && animator.enabled && animator.currentState != null) Console.WriteLine("[show] " + at + " animation " + animator.currentState + " at " + animator.stateTime.ToString("0.00", CultureInfo.InvariantCulture) + " s");
             var skeleton = go.GetComponent<Spine.Unity.SkeletonAnimation>();
             if (skeleton && skeleton.enabled && skeleton.AnimationName != null) Console.WriteLine("[show] " + at + " animation " + skeleton.AnimationName);
         }

@@ -124,13 +124,16 @@ public static partial class Scenes
         return fader;
     }
 
+    /// <summary>A BGMManager; it wakes with its fields set, also when made while the game runs.</summary>
     public static BGMManager Bgm(AudioClip clip)
     {
         var go = Obj("BGMManager");
+        go.SetActive(false);
         var bgm = go.AddComponent<BGMManager>();
         bgm.audioSource = go.AddComponent<AudioSource>();
         bgm.audioClip = clip;
         bgm.volume = 1f;
+        go.SetActive(true);
         return bgm;
     }
 

@@ -41,7 +41,7 @@ public class BGMManager : MonoBehaviour
 
     IEnumerator _BlendTo(AudioClip clip,float volume)
     {
-        yield return _ToTargetVolume(audioSource.volume, 0);
+        yield return _ToTargetVolume(-audioSource.volume, 0);
         audioSource.clip = clip;
         audioSource.Play();
         yield return _ToTargetVolume(volume, volume);

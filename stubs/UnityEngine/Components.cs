@@ -79,10 +79,11 @@ namespace UnityEngine
         public string defaultState;
         readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         readonly List<Tuple<string, float, string>> events = new List<Tuple<string, float, string>>();
-        float stateTime;
         float firedUpTo;
 
         public string currentState { get; private set; }
+        /// <summary>Seconds into the current state.</summary>
+        public float stateTime { get; private set; }
 
         /// <summary>Host: at `time` seconds after `state` is played, `method` is called on the object's components.</summary>
         public void AddEvent(string state, float time, string method)
