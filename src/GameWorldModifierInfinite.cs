@@ -62,6 +62,10 @@ public class GameWorldModifierInfinite : GameWorldModifier
     public override void Modify(GameWorld world)
     {
         this.world = world;
+        // The endless mode merges by comb.json, whichever level was played before it.
+        world.levelData.comb = null;
+        world.levelData.effects = null;
+        GameSetting.singleton.LoadLevelComb(world.levelData);
         results = GetResults(chars);
         world.getNextWord = () => chars[Random.Range(0, chars.Length)].ToString();
         world.onTargetMet = OnTargetMet;

@@ -9,8 +9,9 @@ public class EndlessTests
     /// <summary>Opens InfiniteLevel with this subject saved, then starts Game_V2 from it.</summary>
     static TestHost Endless(string subject)
     {
+        // The level played before had its own comb; the endless mode still merges by comb.json.
         GameManager.level = 0;
-        GameManager.isSpecial = false;
+        GameManager.isSpecial = true;
         GameSceneManager.currentScene = GameScene.InfiniteLevel;
         var t = new TestHost("InfiniteLevel");
         FileBasedPrefs.SetString(InfiniteLevelUI.fallWordsKey, subject);
