@@ -114,4 +114,57 @@ public static partial class Scenes
         input.resetButton = reset.gameObject;
         return input;
     }
+
+    /// <summary>The character tile that both boards instantiate.</summary>
+    public static WordObject WordPrefab()
+    {
+        var go = Obj("Word");
+        var word = go.AddComponent<WordObject>();
+        word.backsideSprite = Sprite("Backside", go.transform, 0, 0, 100, 100);
+        word.backsideSprite.enabled = false;
+        word.block_foreground = Sprite("Block", go.transform, 0, 0, 100, 100);
+        word.text = Text("Text", go.transform, 0, 0);
+        word.animator = Anim(go, true);
+        word.sortingGroup = go.AddComponent<UnityEngine.Rendering.SortingGroup>();
+        // The highlight of the falling piece sets its block's alpha, so the group holds the rest.
+        word.alphaGroup = go.AddComponent<SpriteAlphaGroup>();
+        word.alphaGroup.spriteRenderers = new[] { word.backsideSprite };
+        word.alphaGroup.textMeshs = new[] { word.text };
+        return Prefab(word);
+    }
+
+    /// <summary>The hint mark on a cell where the piece would make the target.</summary>
+    public static GameObject PositionTipPrefab()
+    {
+        var tip = Sprite("PositionTip", null, 0, 0, 100, 100).gameObject;
+        Anim(tip, true, "PositionTip");
+        return Prefab(tip);
+    }
+
+    /// <summary>The merge animation: each part moves onto the first part, which turns into the result.</summary>
+    public static CombineAnimation CombineAnimationPrefab()
+    {
+        var combine = Obj("CombineAnimation").AddComponent<CombineAnimation>();
+        var element = Text("CombineElement", null, 0, 0).gameObject.AddComponent<CombineAnimationElement>();
+        element.text = element.GetComponent<TextMesh>();
+        element.sortingGroup = element.gameObject.AddComponent<UnityEngine.Rendering.SortingGroup>();
+        combine.elementPrefab = Prefab(element);
+        var master = Text("CombineMaster", null, 0, 0).gameObject.AddComponent<CombineAnimationMaster>();
+        master.text = master.GetComponent<TextMesh>();
+        master.sortingGroup = master.gameObject.AddComponent<UnityEngine.Rendering.SortingGroup>();
+        master.animator = Anim(master.gameObject, true, "Combine");
+        master.animator.AddEvent("Combine", 0.5f, "SetTargetText");
+        combine.masterPrefab = Prefab(master);
+        return Prefab(combine);
+    }
+
+    /// <summary>The pinyin bubble; PinyinManager activates each copy.</summary>
+    public static PinyinManager PinyinObjects()
+    {
+        var pinyin = Obj("PinyinManager").AddComponent<PinyinManager>();
+        pinyin.bubblePrefab = Text("PinyinBubble", null, 0, 0);
+        pinyin.bubblePrefab.gameObject.SetActive(false);
+        Prefab(pinyin.bubblePrefab);
+        return pinyin;
+    }
 }

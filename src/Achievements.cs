@@ -69,10 +69,12 @@ public static class Achievements
 
     public static void UnlockWord(string word)
     {
+        CombWord(word);
     }
 
     public static void UnlockAchievement(string achievement)
     {
+        SetAchievement(achievement);
     }
 
     static private void SetAchievement(string achievement)
@@ -119,6 +121,12 @@ public static class Achievements
             lastWordRepeatCount = 1;
             lastWord = word;
         }
+
+        var result = System.Array.FindAll(wordRepeat, e => e.word == word && e.FitLevel(levelNumber) && e.repeat == lastWordRepeatCount);
+        foreach (var item in result)
+        {
+            SetAchievement(item.achievement);
+        }
     }
 
     public static void Clear()
@@ -143,6 +151,7 @@ public static class Achievements
     {
         Clear();
         failCount++;
+        FailAchievementCheck();
     }
 
     public static void LevelSucceed()

@@ -272,14 +272,14 @@ public class GameLevel : MonoBehaviour
         }
     }
     /// <summary>
-    /// Spawns the next piece. Refilling when one or fewer words remain means Peek after Dequeue has
+    /// Spawns the next piece. Refilling while one or fewer words remain means Peek after Dequeue has
     /// a next word for the preview, provided levelStartChars is not empty.
     /// </summary>
     private void initWords()
     {
         curComplete = false;
         print(nextWords.Count);
-        if (nextWords.Count <= 1)
+        while (nextWords.Count <= 1)
         {
             addRandomWords();
         }
@@ -540,6 +540,7 @@ public class GameLevel : MonoBehaviour
             {
                 int limit = checkMoveLimit(wordObject.x * girdSize, nextPosition.y);
                 nextPosition.y = limit * girdSize;
+                wordObject.postion = nextPosition;
 
 
                 markBoard(wordObject.x, limit, wordObject);

@@ -12,9 +12,54 @@ public class GameManager : MonoBehaviour
     public bool touched;
     public Vector2 touchPositionInWorld;
     public PinyinManager pinyinManager;
+    public GameLevel gameLevel;
+    public GameUI gameUI;
+    public GameTarget gameTarget;
+
+    /// <summary>
+    /// Loads the chosen level into GameLevel: its chars, its board with the preset cells (locked
+    /// unless the level unlocks them), its target, and its name in GameUI; then starts the round.
+    /// </summary>
+    void Start()
+    {
+        GameLevelData levelData = GameSetting.singleton.getLevel(level, isSpecial);
+        GameSetting.singleton.LoadLevelComb(levelData);
+        gameLevel.levelStartChars = levelData.getLevelCharArray();
+        gameLevel.initBoard(levelData.width, levelData.height);
+        if (levelData.grids != null)
+        {
+            for (int x = 0; x < levelData.grids.GetLength(0); x++)
+            {
+                for (int y = 0; y < levelData.grids.GetLength(1); y++)
+                {
+                    if (levelData.grids[x, y] != '\0')
+                    {
+                        bool unlock = levelData.unlockGrids != null && levelData.unlockGrids[x, y];
+                        gameLevel.SetWord(x, y, levelData.grids[x, y].ToString(), !unlock);
+                    }
+                }
+            }
+        }
+        gameTarget.SetTarget(levelData.target, levelData.score);
+        string name = isSpecial ? GameSetting.singleton.specialLevelNames[level] : GameSetting.singleton.GetLevelName(level);
+        string number = isSpecial ? name : "LEVEL " + (level + 1);
+        gameUI.levelText.text = name;
+        gameUI.levelTextMesh.text = name;
+        gameUI.levelText_EN.text = number;
+        gameUI.levelTextMesh_EN.text = number;
+        gameUI.succeedAnimationName = levelData.succeedAnimation;
+        gameLevel.init(true);
+    }
+
+    void Update()
+    {
+        touched = Input.GetMouseButton(0);
+        touchPositionInWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+    }
 
     public void onGameSucceed()
     {
+        Achievements.SuccessAchievementCheck();
     }
 
     /// <summary>
