@@ -44,6 +44,7 @@ public static partial class Scenes
         ui.pauseRoot = Obj("PauseRoot", root);
         Button("Continue", ui.pauseRoot.transform, 0, 200, 400, 150, ui.OnContinue, "继续");
         ScreenButtons(ui, ui.pauseRoot, 0);
+        AudioConfigObjects(ui.pauseRoot.transform, 520);
         ui.pauseRoot.SetActive(false);
 
         ui.succeedRoot = Obj("SucceedRoot", root);

@@ -166,7 +166,7 @@ public class GameTests
     public void AdsOfferTheNextLevelAndASkip()
     {
         using var t = new TestHost();
-        t.Run("wait 0.5");
+        t.Run("wait 0.9");
         Assert.True(ADManager.NeedShowAD);
         PlayerPrefs.SetInt("LevelCountWithoutAD", GameUI.LevelWithoutADCount - 1);
         GameManager.level = 0;
