@@ -15,11 +15,11 @@ public static partial class Scenes
         panel.wordRoot = Obj("Words", board).transform;
         panel.tipRoot = Obj("Tips", board).transform;
         panel.gridPrefab = Prefab(Sprite("Grid", null, 0, 0, 132, 132).gameObject);
-        panel.wordPrefab = WordPrefab("Word");
-        panel.blockWordPrefab = WordPrefab("BlockWord");
-        var tip = Sprite("PositionTip", null, 0, 0, 132, 132).gameObject;
-        Anim(tip, true, "PositionTip");
-        panel.positionTipPrefab = Prefab(tip);
+        panel.wordPrefab = WordPrefab();
+        // Nothing highlights a word here, so a removed line fades each word whole.
+        panel.wordPrefab.alphaGroup.Reset();
+        panel.blockWordPrefab = WordPrefab();
+        panel.positionTipPrefab = PositionTipPrefab();
         panel.combineAnimationPrefab = CombineAnimationPrefab();
         var sounds = panel.gameSoundManager = Obj("GameSoundManager", world.transform).AddComponent<GameSoundManager>();
         sounds.combineSound = Sound("CombineSound", sounds.transform);
@@ -29,8 +29,7 @@ public static partial class Scenes
         sounds.fitSound = Sound("FitSound", sounds.transform);
         Text("NextLabel", world.transform, 400, 700, "下一个");
         panel.nextWord = Text("NextWord", world.transform, 400, 600);
-        panel.pinyinManager = Obj("PinyinManager", world.transform).AddComponent<PinyinManager>();
-        panel.pinyinManager.bubblePrefab = Prefab(Text("PinyinBubble", null, 0, 0));
+        panel.pinyinManager = PinyinObjects();
         var effects = Obj("BlockEffectManager").AddComponent<BlockEffectManager>();
         var fire = Obj("FireEffect").AddComponent<BlockEffect>();
         fire.effectName = "fire";
