@@ -42,7 +42,6 @@ public class GameTests
         Assert.True(Round._curWordEl.transform.localPosition.y > 800);
         using var narrow = Play(3);
         Assert.Equal(2 * 9 + 4 * 2, narrow.Run("show").Split('\n').Count(l => l.Contains("BlockGrid(Clone)")));
-        // The second piece of level 1 is hinted beside the first.
         using var hint = Play(0);
         Assert.Contains("PositionTip(Clone) (-50, -450)", hint.Run(Drop.Concat(new[] { "show" }).ToArray()));
     }
