@@ -180,7 +180,8 @@ public class Host
                 {
                     try
                     {
-                        m.Invoke(target, null);
+                        var result = m.Invoke(target, null);
+                        if (result != null) Console.WriteLine(words[1] + ": " + result);
                     }
                     catch (TargetInvocationException e)
                     {

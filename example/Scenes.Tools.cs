@@ -1,9 +1,38 @@
 using UnityEngine;
+using UnityEngine.Rendering;
 
 public static partial class Scenes
 {
     static void BuildTools()
     {
         Camera();
+        Obj("AudioNeedlessInfoClear").AddComponent<AudioNeedlessInfoClear>();
+
+        var combine = Obj("CombineAnimation").AddComponent<CombineAnimation>();
+        combine.testWord = new[] { TestWord(-100), TestWord(100) };
+        combine.testResult = "林";
+        var element = Obj("CombineAnimationElement").AddComponent<CombineAnimationElement>();
+        element.text = element.gameObject.AddComponent<TextMesh>();
+        element.sortingGroup = element.gameObject.AddComponent<SortingGroup>();
+        Anim(element.gameObject, true, "CombineElement");
+        combine.elementPrefab = Prefab(element);
+        var master = Obj("CombineAnimationMaster").AddComponent<CombineAnimationMaster>();
+        master.text = master.gameObject.AddComponent<TextMesh>();
+        master.sortingGroup = master.gameObject.AddComponent<SortingGroup>();
+        master.animator = Anim(master.gameObject, true, "Combine");
+        master.animator.AddEvent("Combine", master.animatorWaitTime, "SetTargetText");
+        combine.masterPrefab = Prefab(master);
+
+        var player = Obj("AudioClipPlayer").AddComponent<AudioClipPlayer>();
+        player.audioSource = player.gameObject.AddComponent<AudioSource>();
+        player.audioSource.clip = Clip("Clips", 8);
+        player.clipPoints = new[] { 2f, 4.5f, 6f };
+    }
+
+    static WordObject TestWord(float x)
+    {
+        var word = Obj("TestWord", null, x, 0).AddComponent<WordObject>();
+        word.text = Text("Text", word.transform, 0, 0, "木");
+        return word;
     }
 }

@@ -5,5 +5,6 @@ public static partial class Scenes
     static void BuildWebSocketTest()
     {
         Camera();
+        Obj("WebSocketTest").AddComponent<WebSocketTest>();
     }
 }

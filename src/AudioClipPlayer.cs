@@ -18,9 +18,9 @@ public class AudioClipPlayer : MonoBehaviour
 
     void Check()
     {
-        for (int i = 1; i < clipPoints.Length; ++i)
+        for (int i = 0; i < clipPoints.Length; ++i)
         {
-            if(clipPoints[i-1]>clipPoints[i])
+            if(i > 0 && clipPoints[i-1]>clipPoints[i])
             {
                 throw new System.Exception("clipPoints[i-1]>clipPoints[i] " + clipPoints[i-1] + " "+clipPoints[i]);
             }

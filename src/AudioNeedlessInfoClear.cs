@@ -59,7 +59,7 @@ public class AudioNeedlessInfoClear : MonoBehaviour
 
         while (chunkId != targetChunkId)
         {
-            reader.BaseStream.Position += chunkSize;
+            reader.BaseStream.Position += chunkSize + (chunkSize & 1);
             chunkId = reader.ReadInt32();
             chunkSize = reader.ReadInt32();
         }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity Ads SDK: no ad network is reached. Showing an ad reports its start and a
-// finished result to the listeners, as a watched ad does.
+// finished result to the listeners, as a watched ad does (a test may set another result).
 using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements
@@ -17,6 +17,7 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         static readonly List<IUnityAdsListener> listeners = new List<IUnityAdsListener>();
+        public static ShowResult showResult = ShowResult.Finished;
 
         public static void AddListener(IUnityAdsListener listener) { listeners.Add(listener); }
 
@@ -28,7 +29,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId)
         {
             foreach (var l in listeners.ToArray()) l.OnUnityAdsDidStart(placementId);
-            foreach (var l in listeners.ToArray()) l.OnUnityAdsDidFinish(placementId, ShowResult.Finished);
+            foreach (var l in listeners.ToArray()) l.OnUnityAdsDidFinish(placementId, showResult);
         }
     }
 }
