@@ -278,7 +278,7 @@ namespace UnityEngine
                 return map.TryGetValue(o, out mapped) ? mapped : o;
             }
             var type = value.GetType();
-            if (type.IsValueType || value is string || value is Delegate || value is System.Runtime.CompilerServices.ITuple) return value;
+            if (type.IsValueType || value is string || value is Delegate) return value;
             if (value is Array array)
             {
                 var copy = Array.CreateInstance(type.GetElementType(), array.Length);
