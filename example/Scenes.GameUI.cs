@@ -154,7 +154,7 @@ public static partial class Scenes
         master.text = master.GetComponent<TextMesh>();
         master.sortingGroup = master.gameObject.AddComponent<UnityEngine.Rendering.SortingGroup>();
         master.animator = Anim(master.gameObject, true, "Combine");
-        master.animator.AddEvent("Combine", 0.5f, "SetTargetText");
+        master.animator.AddEvent("Combine", master.animatorWaitTime, "SetTargetText");
         combine.masterPrefab = Prefab(master);
         return Prefab(combine);
     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Rendering;
 
 public static partial class Scenes
 {
@@ -11,17 +10,9 @@ public static partial class Scenes
         var combine = Obj("CombineAnimation").AddComponent<CombineAnimation>();
         combine.testWord = new[] { TestWord(-100), TestWord(100) };
         combine.testResult = "林";
-        var element = Obj("CombineAnimationElement").AddComponent<CombineAnimationElement>();
-        element.text = element.gameObject.AddComponent<TextMesh>();
-        element.sortingGroup = element.gameObject.AddComponent<SortingGroup>();
-        Anim(element.gameObject, true, "CombineElement");
-        combine.elementPrefab = Prefab(element);
-        var master = Obj("CombineAnimationMaster").AddComponent<CombineAnimationMaster>();
-        master.text = master.gameObject.AddComponent<TextMesh>();
-        master.sortingGroup = master.gameObject.AddComponent<SortingGroup>();
-        master.animator = Anim(master.gameObject, true, "Combine");
-        master.animator.AddEvent("Combine", master.animatorWaitTime, "SetTargetText");
-        combine.masterPrefab = Prefab(master);
+        var prefab = CombineAnimationPrefab();
+        combine.elementPrefab = prefab.elementPrefab;
+        combine.masterPrefab = prefab.masterPrefab;
 
         var player = Obj("AudioClipPlayer").AddComponent<AudioClipPlayer>();
         player.audioSource = player.gameObject.AddComponent<AudioSource>();

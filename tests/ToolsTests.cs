@@ -73,8 +73,8 @@ public class ToolsTests
     {
         using var t = new TestHost("Tools");
         string shown = t.Run("menu CombineAnimation Test", "wait 1", "show");
-        Assert.Contains("CombineAnimationMaster(Clone) (-100, 0) text \"林\"", shown);
-        Assert.Contains("CombineAnimationElement(Clone) (-100, 0) text \"木\"", shown);
+        Assert.Contains("CombineMaster(Clone) (-100, 0) text \"林\"", shown);
+        Assert.Contains("CombineElement(Clone) (-100, 0) text \"木\"", shown);
         Assert.DoesNotContain("[show] Text", shown);
     }
 
