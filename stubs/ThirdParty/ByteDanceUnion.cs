@@ -7,14 +7,13 @@ namespace ByteDance.Union
 
     public sealed class AdSlot
     {
-        public string CodeId { get; private set; }
         public string RewardName { get; private set; }
         public int RewardAmount { get; private set; }
 
         public sealed class Builder
         {
             readonly AdSlot slot = new AdSlot();
-            public Builder SetCodeId(string id) { slot.CodeId = id; return this; }
+            public Builder SetCodeId(string id) { return this; }
             public Builder SetSupportDeepLink(bool support) { return this; }
             public Builder SetImageAcceptedSize(int width, int height) { return this; }
             public Builder SetExpressViewAcceptedSize(float width, float height) { return this; }

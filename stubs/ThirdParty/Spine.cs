@@ -7,11 +7,9 @@ namespace Spine.Unity
     public class SkeletonAnimation : MonoBehaviour
     {
         public string AnimationName;
-        public bool valid { get; private set; }
 
         public void Initialize(bool overwrite)
         {
-            valid = true;
         }
     }
 }
