@@ -61,15 +61,14 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset;
-        public virtual Bounds bounds { get { return new Bounds(transform.position + (Vector3)offset, Vector3.zero); } }
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         public bool OverlapPoint(Vector2 point) { return bounds.Contains(point); }
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        public override Bounds bounds { get { return new Bounds(transform.position + (Vector3)offset, size); } }
+        public override Bounds bounds { get { return new Bounds(transform.position, size); } }
     }
 
     public class Animator : Behaviour
@@ -104,8 +103,6 @@ namespace UnityEngine
         }
 
         public void SetBool(int id, bool value) { bools[id] = value; }
-        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
-        public bool GetBool(string name) { bool v; return bools.TryGetValue(StringToHash(name), out v) && v; }
 
         public static int StringToHash(string name)
         {

@@ -33,7 +33,6 @@ namespace UnityEngine
             mousePosition = Vector3.zero;
         }
 
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool anyKeyDown { get { return down.Count > 0; } }
@@ -45,17 +44,14 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Tab = 9,
         Return = 13,
         Escape = 27,
         Space = 32,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+        RightShift = 303, LeftShift, RightControl, LeftControl,
         Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6,
-        JoystickButton0 = 330,
         Joystick1Button0 = 350, Joystick1Button1, Joystick1Button2, Joystick1Button3, Joystick1Button4,
         Joystick1Button5, Joystick1Button6, Joystick1Button7, Joystick1Button8, Joystick1Button9,
         Joystick1Button10, Joystick1Button11, Joystick1Button12, Joystick1Button13, Joystick1Button14,

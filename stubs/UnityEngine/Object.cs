@@ -181,7 +181,7 @@ namespace UnityEngine
         public static void print(object message) { Debug.Log(message); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform _parent;
         internal readonly List<Transform> children = new List<Transform>();
@@ -209,8 +209,5 @@ namespace UnityEngine
         }
 
         public Transform root { get { return _parent != null ? _parent.root : this; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
 }

@@ -172,7 +172,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void Invoke()
         {
             foreach (var call in calls.ToArray()) call();
@@ -184,7 +183,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
         public void Invoke(T0 arg0)
         {
             foreach (var call in calls.ToArray()) call(arg0);
