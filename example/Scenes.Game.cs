@@ -41,11 +41,7 @@ public static partial class Scenes
         level.gameManager = manager;
 
         var target = Obj("GameTarget").AddComponent<GameTarget>();
-        var text = Text("TargetText", target.transform, -380, 640);
-        target.targetText = text.gameObject.AddComponent<TargetText>();
-        target.targetText.text = text;
-        target.targetText.textAnimation = Anim(text.gameObject, true);
-        target.targetText.textAnimation.AddEvent("FitWordTarget", target.targetWaitTime, "OnFitWordTargetEnd");
+        target.targetText = TargetTextObj("TargetText", target.transform, -380, 640, target.targetWaitTime);
         target.gameLevel = level;
         level.gameTarget = target;
         manager.gameTarget = target;

@@ -29,13 +29,13 @@ public static partial class Scenes
     }
 
     /// <summary>A TargetText whose "FitWordTarget" animation calls OnFitWordTargetEnd at its end.</summary>
-    static TargetText TargetTextObj(string name, Transform parent, float x, float y)
+    static TargetText TargetTextObj(string name, Transform parent, float x, float y, float length = 0.5f)
     {
         var text = Text(name, parent, x, y);
         var target = text.gameObject.AddComponent<TargetText>();
         target.text = text;
         target.textAnimation = Anim(text.gameObject, true);
-        target.textAnimation.AddEvent("FitWordTarget", 0.5f, "OnFitWordTargetEnd");
+        target.textAnimation.AddEvent("FitWordTarget", length, "OnFitWordTargetEnd");
         return target;
     }
 }
