@@ -161,6 +161,7 @@ public class Host
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         var field = target.GetType().GetField(words[1], flags);
         var property = target.GetType().GetProperty(words[1], flags);
+        if (field == null && property == null) { Console.WriteLine("no field: " + words[1]); return; }
         var type = field != null ? field.FieldType : property.PropertyType;
         object value = type.IsEnum ? Enum.Parse(type, words[2]) : Convert.ChangeType(words[2], type, CultureInfo.InvariantCulture);
         if (field != null) field.SetValue(target, value);

@@ -10,9 +10,13 @@ public class Comb : IEnumerable<KeyValuePair<string, string[]>>
     private JObject json;
     private Dictionary<string, string> combToWord = new Dictionary<string, string>();
 
-    public Comb(string text)
+    public Comb(string text) : this(JObject.Parse(text))
     {
-        json = JObject.Parse(text);
+    }
+
+    public Comb(JObject json)
+    {
+        this.json = json;
         foreach (var item in json)
         {
             var key = item.Key;
@@ -21,11 +25,6 @@ public class Comb : IEnumerable<KeyValuePair<string, string[]>>
                 combToWord[(string)value] = key;
             }
         }
-    }
-
-    public Comb(JObject json)
-    {
-        this.json = json;
     }
 
     public string GetCombResult(string comb)

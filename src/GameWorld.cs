@@ -28,10 +28,12 @@ public class GameWorld : MonoBehaviour
     public State state { get; private set; }
     string nextWord;
     int metCount;
+    bool failed;
 
     public void CreateStateMachine()
     {
         state = State.NewWord;
+        gamePanel.onGameFail = () => failed = true;
     }
 
     public void UpdateGame()
@@ -54,7 +56,7 @@ public class GameWorld : MonoBehaviour
         switch (state)
         {
             case State.NewWord:
-                if (!gamePanel.canFallNewWord)
+                if (failed || !gamePanel.canFallNewWord)
                 {
                     state = State.Over;
                     onGameOver();

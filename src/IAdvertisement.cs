@@ -3,6 +3,8 @@ public enum AdvertisementVideoType
     skipLevel,
     nextLevel,
     refreshSubject,
+    clearLine,
+    refresh,
     unknown
 }
 

@@ -43,6 +43,7 @@ public class GameSettingTests
         setting.LoadLevelComb(setting.getLevel(0, true));
         Assert.Equal(new[] { "吅=口口", "品=口;吅" }, Patterns(setting, "口"));
         Assert.Empty(setting.getCharacter("木").combTo);
+        Assert.Equal("吅", setting.getLevel(0, true).comb.GetCombResult("口口"));
     }
 
     [Fact]
