@@ -162,6 +162,9 @@ public class ADManager : MonoBehaviour
                     Debug.Log("ADManager.FecthConfig Finish:" + request.downloadHandler.text);
                     AdvertisementConfigs config = JsonUtility.FromJson<AdvertisementConfigs>(request.downloadHandler.text);
                     Init(config);
+                    if (NeedShowAD)
+                        for (int i = 0; i < preloads.Length; ++i)
+                            singleton.Load(preloads[i]);
                     yield break;
                 }
             }
@@ -398,6 +401,8 @@ class RewardVideoAdListener : IRewardVideoAdListener
     {
         Debug.LogError("RewardVideoAdListener.OnRewardError: " + id + " - " + message);
         ADManager.singleton.LogADError(Advertiser, config.GetADType(id), message);
+        if (ADManager.singleton.NeedPlay && config.GetADType(id) == ADManager.singleton.needPlayType)
+            ADManager.singleton.OnADClosed(AdvertisementVideoType.unknown, false);
     }
     public void OnRewardVideoAdLoad(RewardVideoAd ad)
     {
@@ -483,8 +488,8 @@ class RewardAdInteractionListener : IRewardAdInteractionListener
         try
         {
             var placement = config.GetADType(id);
-            ADManager.singleton.OnADClosed(placement, true);
-            ADManager.singleton.LogAD(Advertiser, config.GetADType(id), AdvertisementEvent.complete);
+            ADManager.singleton.OnADClosed(placement, isVideoCompleted);
+            ADManager.singleton.LogAD(Advertiser, config.GetADType(id), isVideoCompleted ? AdvertisementEvent.complete : AdvertisementEvent.interrupt);
         }
         catch (Exception e) { Debug.LogError(e); }
         Debug.Log("isClosed = true");

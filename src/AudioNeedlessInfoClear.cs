@@ -48,7 +48,7 @@ public class AudioNeedlessInfoClear : MonoBehaviour
         }
         else
         {
-            File.Copy(from, newPath);
+            File.Copy(from, newPath, true);
         }
     }
 

@@ -119,6 +119,9 @@ public class GameInput : MonoBehaviour {
         if (s.StartsWith("Mouse")) {
             return "鼠标键" + s.Substring("Mouse".Length);
         }
+        if (s.StartsWith("JoystickButton")) {
+            return "手柄按键" + s.Substring("JoystickButton".Length);
+        }
         if (s.StartsWith("Joystick")) {
             return "手柄" + s.Substring("Joystick".Length, 1) + "按键" + s.Substring("Joystick0Button".Length);
         }

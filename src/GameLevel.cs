@@ -223,6 +223,10 @@ public class GameLevel : MonoBehaviour
         {
             levelHeight = height;
         }
+        if (levelWidth <= 0)
+        {
+            levelWidth = width;
+        }
 
         if (levelWidth <= 0 || levelWidth >= width)
         {
@@ -547,7 +551,7 @@ public class GameLevel : MonoBehaviour
                 Debug.Log("falls this.checkList add" + wordObject);
                 checkList.Add(wordObject);
                 fallEls.RemoveAt(thisI);
-                thisI--;
+                i--;
             }
 
         }
@@ -842,7 +846,7 @@ public class GameLevel : MonoBehaviour
         var curWordEl = sw[0];
         int wordCounter = 0;
         var combs = findComb(curWordEl.character, curWordEl.x, curWordEl.y);
-        if (combs.Length > 0)
+        if (combs.Length > 0 && deleteEls.IndexOf(curWordEl) < 0)
         {
             // Forming two or three merges with one piece unlocks an achievement.
             if (combs.Length == 2)

@@ -48,14 +48,14 @@ public class GameLevelData
         if (grids != null)
         {
             // A wrong row count or row width is only logged; parsing continues with whatever rows
-            // are there.
+            // are there, and cells past the 6 by 9 array are left out.
             this.grids = new char[6, 9];
             if (grids.Length != 9)
             {
                 Debug.LogError("level target " + level.target + " grids height " + grids.Length);
             }
             System.Array.Reverse(grids);
-            for (int j = 0; j < grids.Length; j++)
+            for (int j = 0; j < grids.Length && j < 9; j++)
             {
                 // Spaces are stripped first, so they can be used to align the text; '0' cells are
                 // left unset.
@@ -68,7 +68,7 @@ public class GameLevelData
                     }
                     Debug.LogError("level target " + level.target + " grids width " + line.Length + " " + grids[j] + " => " + line);
                 }
-                for (int i = 0; i < line.Length; i++)
+                for (int i = 0; i < line.Length && i < 6; i++)
                 {
                     if (line[i] != '0')
                     {
@@ -87,14 +87,14 @@ public class GameLevelData
                     Debug.LogError("level target " + level.target + " grids height " + unlock.Length);
                 }
                 System.Array.Reverse(unlock);
-                for (int j = 0; j < unlock.Length; j++)
+                for (int j = 0; j < unlock.Length && j < 9; j++)
                 {
                     string line = unlock[j].Replace(" ", "");
                     if (line.Length != 6)
                     {
                         Debug.LogError("level target " + level.target + " grids width " + line.Length + " " + unlock[j] + " => " + line);
                     }
-                    for (int i = 0; i < line.Length; i++)
+                    for (int i = 0; i < line.Length && i < 6; i++)
                     {
                         // Only '1' unlocks a cell; any other character leaves it false.
                         if (line[i] == '1')

@@ -47,6 +47,10 @@ public class LevelUI : MonoBehaviour
 	public void OnLevel(int level, bool isSpecial)
 	{
 		clickSound.Play();
+		if (nextStageAnimator.enabled)
+		{
+			return;
+		}
 		GameManager.level = level;
 		GameManager.isSpecial = isSpecial;
 		nextStageAnimator.enabled = true;

@@ -12,4 +12,8 @@ public class WebSocketTest : MonoBehaviour {
 		ws.Send("BALUS");
 	}
 
+	void OnDestroy () {
+		if (ws != null) ws.Close();
+	}
+
 }

@@ -63,7 +63,7 @@ public class WordObject : MonoBehaviour {
 	void UpdateMoveX(float dt){
 		Vector2 pos = postion;
 		float value = MoveTowards(pos.x , targetX , dt);
-		if((pos.x-targetX)*(value-targetX)<=0){
+		if((pos.x-targetX)*(value-targetX)<=0 || value == pos.x){
 			enabled = false;
 			value = targetX;
 			Debug.Log("UpdateMoveX finish");

@@ -239,7 +239,7 @@ public class GamePanel : MonoBehaviour
             {
                 FallPositionCheck(a, pos);
                 fallList.RemoveAt(oldI);
-                oldI--;
+                i--;
                 //fall done
             }
         }

@@ -42,6 +42,25 @@ public class AdTests
     }
 
     [Fact]
+    public void AnAdClosedBeforeItsEndOrNotLoadedGivesNoReward()
+    {
+        using var t = Splash();
+        bool? watched = null;
+        ByteDance.Union.RewardVideoAd.closedBeforeEnd = true;
+        ADManager.singleton.ShowAD(AdvertisementVideoType.skipLevel, ok => watched = ok, ADManager.singleton);
+        ByteDance.Union.RewardVideoAd.closedBeforeEnd = false;
+        Assert.False(watched);
+        watched = null;
+        ByteDance.Union.AdNative.loadError = "no ad";
+        ADManager.singleton.ShowAD(AdvertisementVideoType.refreshSubject, ok => watched = ok, ADManager.singleton);
+        ByteDance.Union.AdNative.loadError = null;
+        Assert.False(watched);
+        Assert.False(ADManager.singleton.NeedPlay);
+        t.Run("wait 0.1");
+        Assert.Contains("ADManager._LogAD: skipLevel - interrupt", t.Output);
+    }
+
+    [Fact]
     public void TheUnityNetworkReportsFinishedSkippedAndFailedAds()
     {
         using var t = Splash();

@@ -65,6 +65,27 @@ public class GameLevelRulesTests
     }
 
     [Fact]
+    public void APieceMergedWithOneThatLandedBeforeItMergesNoMore()
+    {
+        using var t = Play(0);
+        TestHost.Find<GameTarget>().SetTarget("林品", 3);
+        // The drop makes 林 at column 0, which is cleared; the 木 at columns 2 and 3 then fall and
+        // land together, and the first merges with the second, which may not merge again with column 4.
+        Set("木", 0, 0, 2, 1, 3, 1, 4, 0);
+        t.Run(new[] { "key A", "key A" }.Concat(Drop).Concat(new[] { "wait 3" }).ToArray());
+        Assert.Equal(3, Words("林").Single().x);
+        Assert.Equal(4, Words("木").Single(w => w != Round._curWordEl).x);
+    }
+
+    [Fact]
+    public void AnyWidthWithALowerHeightLocksOnlyTheBottomRows()
+    {
+        using var t = Play(0);
+        Round.initBoard(0, 7);
+        Assert.Equal(6 * 2, t.Run("show").Split('\n').Count(l => l.Contains("BlockGrid(Clone)")));
+    }
+
+    [Fact]
     public void NextTargetCountsOnlyAfterItsWait()
     {
         using var t = Play(0);

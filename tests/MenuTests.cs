@@ -64,7 +64,8 @@ public class MenuTests
         Assert.Equal(-210, view.position, 1);
 
         GameManager.level = -1;
-        t.Run("click LEVEL1", "wait 0.6");
+        // A second click while the first one's scene loads is not taken.
+        t.Run("click LEVEL1", "click 三口成品", "wait 0.6");
         Assert.Equal(0, GameManager.level);
         Assert.False(GameManager.isSpecial);
         Assert.Equal("Game", Application.loadedLevelName);

@@ -29,7 +29,11 @@ public static class EchoServer
         while (true)
         {
             var got = await socket.ReceiveAsync(buffer, CancellationToken.None);
-            if (got.MessageType == WebSocketMessageType.Close) break;
+            if (got.MessageType == WebSocketMessageType.Close)
+            {
+                await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, null, CancellationToken.None);
+                break;
+            }
             await socket.SendAsync(new ArraySegment<byte>(buffer, 0, got.Count), got.MessageType, got.EndOfMessage, CancellationToken.None);
         }
     }

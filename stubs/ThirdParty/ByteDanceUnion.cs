@@ -1,6 +1,6 @@
 // Stand-in for the ByteDance Union (Pangle) ad SDK: no ad network is reached. Loading a reward
 // video answers the listener with an ad; showing it reports show, complete, reward and close, as
-// a watched ad does.
+// a watched ad does (a test may set a load error, or an ad closed before its end).
 namespace ByteDance.Union
 {
     public enum AdOrientation { Vertical, Horizontal }
@@ -47,6 +47,7 @@ namespace ByteDance.Union
     {
         readonly AdSlot slot;
         IRewardAdInteractionListener listener;
+        public static bool closedBeforeEnd;
         internal RewardVideoAd(AdSlot slot) { this.slot = slot; }
 
         public void SetRewardAdInteractionListener(IRewardAdInteractionListener listener) { this.listener = listener; }
@@ -54,8 +55,11 @@ namespace ByteDance.Union
         public void ShowRewardVideoAd()
         {
             listener.OnAdShow();
-            listener.OnVideoComplete();
-            listener.OnRewardVerify(true, slot.RewardAmount, slot.RewardName);
+            if (!closedBeforeEnd)
+            {
+                listener.OnVideoComplete();
+                listener.OnRewardVerify(true, slot.RewardAmount, slot.RewardName);
+            }
             listener.OnAdClose();
         }
 
@@ -69,8 +73,15 @@ namespace ByteDance.Union
 
     public sealed class AdNative
     {
+        public static string loadError;
+
         public void LoadRewardVideoAd(AdSlot adSlot, IRewardVideoAdListener listener)
         {
+            if (loadError != null)
+            {
+                listener.OnError(-1, loadError);
+                return;
+            }
             listener.OnRewardVideoAdLoad(new RewardVideoAd(adSlot));
             listener.OnRewardVideoCached();
         }
