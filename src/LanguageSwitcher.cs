@@ -19,8 +19,8 @@ public class LanguageSwitcher : MonoBehaviour
 
 	private SystemLanguage[] GetLanguagesOrder(SystemLanguage language)
 	{
-		int num = System.Array.IndexOf(languages, language);
-		return languages.Skip(num).Concat(languages.Take(num)).ToArray();
+		int index = System.Array.IndexOf(languages, language);
+		return languages.Skip(index).Concat(languages.Take(index)).ToArray();
 	}
 
 	private void ApplyShow(SystemLanguage current)

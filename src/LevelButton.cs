@@ -64,14 +64,14 @@ public class LevelButton : MonoBehaviour
 		}
 		for (int j = 0; j < textMeshes.Length; j++)
 		{
-			Color color2 = textMeshes[j].color;
-			color2.a = alpha;
-			textMeshes[j].color = color2;
+			Color color = textMeshes[j].color;
+			color.a = alpha;
+			textMeshes[j].color = color;
 		}
-		Color color3 = this.chineseTextMesh.color;
-		color3.a = alpha;
-		this.chineseTextMesh.color = color3;
-		englishTextMesh.color = color3;
-		button.enabled = (!_isLock && alpha > 0.5f);
+		Color textColor = chineseTextMesh.color;
+		textColor.a = alpha;
+		chineseTextMesh.color = textColor;
+		englishTextMesh.color = textColor;
+		button.enabled = !_isLock && alpha > 0.5f;
 	}
 }

@@ -43,34 +43,34 @@ public class LevelScrollView : MonoBehaviour
 
 	private void CreateLevelButtons(string[] specialLevels, int levelCount)
 	{
-		int num = Mathf.CeilToInt((float)levelCount / (float)styleSetting.styleCount);
+		int levelsPerStyle = Mathf.CeilToInt((float)levelCount / styleSetting.styleCount);
 		buttons = new LevelButton[levelCount + specialLevels.Length];
 		for (int i = 0; i < buttons.Length; i++)
 		{
-			LevelButton levelButton = UnityEngine.Object.Instantiate(buttonPrefab);
-			bool flag = i < specialLevels.Length;
+			LevelButton levelButton = Instantiate(buttonPrefab);
+			bool isSpecial = i < specialLevels.Length;
 			levelButton.gameObject.SetActive(true);
 			buttons[i] = levelButton;
 			levelButton.transform.parent = root;
-			levelButton.transform.localPosition = new Vector3((float)i * buttonInterval + 1f, 0f, 0f);
-			levelButton.chineseText = (flag ? specialLevels[i] : GameSetting.singleton.GetLevelName(i - specialLevels.Length));
-			levelButton.englishText = (flag ? specialLevels[i] : "LEVEL" + (i - specialLevels.Length + 1));
-			levelButton.isLock = (!flag && i - specialLevels.Length > GameSetting.singleton.unlockLevel);
+			levelButton.transform.localPosition = new Vector3(i * buttonInterval + 1f, 0f, 0f);
+			levelButton.chineseText = isSpecial ? specialLevels[i] : GameSetting.singleton.GetLevelName(i - specialLevels.Length);
+			levelButton.englishText = isSpecial ? specialLevels[i] : "LEVEL" + (i - specialLevels.Length + 1);
+			levelButton.isLock = !isSpecial && i - specialLevels.Length > GameSetting.singleton.unlockLevel;
 			if (!levelButton.isLock)
 			{
-				int tmpIndex = (flag ? i : (i - specialLevels.Length));
+				int levelIndex = isSpecial ? i : i - specialLevels.Length;
 				levelButton.button.onClick.AddListener(delegate
 				{
-					levelUI.OnLevel(tmpIndex, flag);
+					levelUI.OnLevel(levelIndex, isSpecial);
 				});
 			}
-			if (flag)
+			if (isSpecial)
 			{
 				styleSetting.SetSpecialButtonStyle(levelButton, i);
 			}
 			else
 			{
-				styleSetting.SetButtonStyle(levelButton, (i - specialLevels.Length) / num);
+				styleSetting.SetButtonStyle(levelButton, (i - specialLevels.Length) / levelsPerStyle);
 			}
 		}
 	}
@@ -78,14 +78,14 @@ public class LevelScrollView : MonoBehaviour
 	private void Start()
 	{
 		centerPosition = buttonInterval;
-		position = 0f - buttonInterval * 0.7f;
+		position = -buttonInterval * 0.7f;
 		CreateLevelButtons(GameSetting.singleton.specialLevelNames, GameSetting.singleton.levelCount);
 	}
 
 	public Rect GetWordRect()
 	{
 		Vector2 size = rect.size;
-		Vector3 position = base.transform.position;
+		Vector3 position = transform.position;
 		position.x = rect.transform.position.x - size.x / 2f;
 		position.y = position.y - size.y / 2f;
 		return new Rect(position, size);
@@ -93,28 +93,28 @@ public class LevelScrollView : MonoBehaviour
 
 	private void Update()
 	{
-		float num = rect.size.x;
-		Vector3 position = base.transform.position;
-		position.x = rect.transform.position.x - num / 2f;
-		base.transform.position = position;
-		centerPosition = num / 2f;
-		float num2 = 0f - buttonInterval * 0.7f;
-		float num3 = (float)buttons.Length * buttonInterval - num + buttonInterval * 0.7f;
-		this.position = Mathf.Clamp(this.position, Mathf.Min(num2, num3), Mathf.Max(num2, num3));
-		root.localPosition = new Vector3(0f - this.position, 0f, 0f);
-		float num4 = this.position + centerPosition;
+		float viewWidth = rect.size.x;
+		Vector3 position = transform.position;
+		position.x = rect.transform.position.x - viewWidth / 2f;
+		transform.position = position;
+		centerPosition = viewWidth / 2f;
+		float minPosition = -buttonInterval * 0.7f;
+		float maxPosition = buttons.Length * buttonInterval - viewWidth + buttonInterval * 0.7f;
+		this.position = Mathf.Clamp(this.position, Mathf.Min(minPosition, maxPosition), Mathf.Max(minPosition, maxPosition));
+		root.localPosition = new Vector3(-this.position, 0f, 0f);
+		float center = this.position + centerPosition;
 		for (int i = 0; i < buttons.Length; i++)
 		{
 			LevelButton levelButton = buttons[i];
-			float time = Mathf.Abs(buttonInterval * ((float)i + 0.5f) + offset - num4) / buttonInterval;
-			time = Mathf.Clamp(time - num / 2f / buttonInterval + curveOffset, 0f, 2f);
-			float num5 = scaleCurve.Evaluate(time);
-			levelButton.scale.localScale = new Vector3(num5, num5, num5);
+			float time = Mathf.Abs(buttonInterval * (i + 0.5f) + offset - center) / buttonInterval;
+			time = Mathf.Clamp(time - viewWidth / 2f / buttonInterval + curveOffset, 0f, 2f);
+			float scale = scaleCurve.Evaluate(time);
+			levelButton.scale.localScale = new Vector3(scale, scale, scale);
 			levelButton.SetAlpha(alphaCurve.Evaluate(time));
 		}
-		float num6 = Mathf.InverseLerp(0f, Mathf.Max(0f, (float)buttons.Length * buttonInterval - num), this.position);
-		Vector3 position2 = scrollBar.position;
-		position2.x = scroll.transform.position.x + scroll.size.x * (num6 - 0.5f);
-		scrollBar.position = position2;
+		float scrollRate = Mathf.InverseLerp(0f, Mathf.Max(0f, buttons.Length * buttonInterval - viewWidth), this.position);
+		Vector3 scrollBarPosition = scrollBar.position;
+		scrollBarPosition.x = scroll.transform.position.x + scroll.size.x * (scrollRate - 0.5f);
+		scrollBar.position = scrollBarPosition;
 	}
 }

@@ -59,30 +59,29 @@ public class LevelUI : MonoBehaviour
 
 	private void Update()
 	{
-		bool flag = true;
+		bool inScrollView = true;
 		if (!Application.isMobilePlatform)
 		{
-			flag = levelScrollView.GetWordRect().Contains(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+			inScrollView = levelScrollView.GetWordRect().Contains(Camera.main.ScreenToWorldPoint(Input.mousePosition));
 		}
-		if (flag && Input.GetMouseButtonDown(0))
+		if (inScrollView && Input.GetMouseButtonDown(0))
 		{
 			lastMousePosition = Input.mousePosition;
 			dragging = true;
 		}
 		if (Input.GetMouseButton(0) && dragging)
 		{
-			float num = Input.mousePosition.x - lastMousePosition.x;
+			float mouseDeltaX = Input.mousePosition.x - lastMousePosition.x;
 			lastMousePosition = Input.mousePosition;
-			float num2 = num / (float)Screen.width * 1042f;
-			levelScrollView.position -= num2;
-			velocity = num2 / Time.deltaTime;
+			float scrollDelta = mouseDeltaX / Screen.width * 1042f;
+			levelScrollView.position -= scrollDelta;
+			velocity = scrollDelta / Time.deltaTime;
 			return;
 		}
 		dragging = false;
 		if (Input.mouseScrollDelta.y != 0f)
 		{
-			float num3 = 9f;
-			velocity = Input.mouseScrollDelta.y * mouseScrollSpeed * num3;
+			velocity = Input.mouseScrollDelta.y * mouseScrollSpeed * 9f;
 		}
 		if (velocity != 0f)
 		{

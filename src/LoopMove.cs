@@ -16,31 +16,31 @@ public class LoopMove : MonoBehaviour
 
 	private void Start()
 	{
-		startX = base.transform.localPosition.x;
+		startX = transform.localPosition.x;
 	}
 
 	private void Update()
 	{
-		float num = startX - currentPosition;
-		float num2 = moveDistance;
+		float loopStartX = startX - currentPosition;
+		float distance = moveDistance;
 		if (cameraWidth > 0f)
 		{
 			Camera main = Camera.main;
-			float num3 = main.aspect * main.orthographicSize;
-			num2 = num3 * 2f / cameraWidth * num2;
+			float halfCameraWidth = main.aspect * main.orthographicSize;
+			distance = halfCameraWidth * 2f / cameraWidth * distance;
 			if (useRateStartPosition)
 			{
-				float t = Mathf.InverseLerp(0f, num2, currentPosition);
-				float num4 = num3 * 2f / cameraWidth * num2;
-				num = startX - num4 * t;
+				float t = Mathf.InverseLerp(0f, distance, currentPosition);
+				float startOffset = halfCameraWidth * 2f / cameraWidth * distance;
+				loopStartX = startX - startOffset * t;
 			}
 		}
-		Vector3 localPosition = base.transform.localPosition;
-		float num5 = localPosition.x;
-		num5 += Time.deltaTime * moveSpeed;
-		float num6 = Mathf.Sign(moveSpeed);
-		num5 = (num5 - num) * num6 % num2 * num6 + num;
-		localPosition.x = num5;
-		base.transform.localPosition = localPosition;
+		Vector3 localPosition = transform.localPosition;
+		float x = localPosition.x;
+		x += Time.deltaTime * moveSpeed;
+		float direction = Mathf.Sign(moveSpeed);
+		x = (x - loopStartX) * direction % distance * direction + loopStartX;
+		localPosition.x = x;
+		transform.localPosition = localPosition;
 	}
 }
