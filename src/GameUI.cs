@@ -154,7 +154,7 @@ public class GameUI : MonoBehaviour
 		TurnOffKeyTip();
 		succeedRoot.SetActive(true);
 		succeedSound.Play();
-		if (ADManager.NeedShowAD && !adPlayed && PlayerPrefs.GetInt("LevelCountWithoutAD", 0) >= LevelWithoutADCount - 1 && succeedButtonAD)
+		if (ADManager.NeedShowAD && !adPlayed && PlayerPrefs.GetInt(LevelWithoutADKey, 0) >= LevelWithoutADCount - 1 && succeedButtonAD)
 		{
 			succeedButtonAD.SetActive(true);
 		}
@@ -164,9 +164,9 @@ public class GameUI : MonoBehaviour
 			UnlockNextLevel();
 			if (ADManager.NeedShowAD && !adPlayed)
 			{
-				int num = PlayerPrefs.GetInt("LevelCountWithoutAD", 0) + 1;
-				PlayerPrefs.SetInt("LevelCountWithoutAD", num);
-				print("OnNext without AD count:" + num);
+				int levelCountWithoutAD = PlayerPrefs.GetInt(LevelWithoutADKey, 0) + 1;
+				PlayerPrefs.SetInt(LevelWithoutADKey, levelCountWithoutAD);
+				print("OnNext without AD count:" + levelCountWithoutAD);
 				PlayerPrefs.Save();
 			}
 		}
@@ -227,7 +227,7 @@ public class GameUI : MonoBehaviour
 	public void OnADCallback(bool succeed)
 	{
 		adPlayed = true;
-		PlayerPrefs.SetInt("LevelCountWithoutAD", 0);
+		PlayerPrefs.SetInt(LevelWithoutADKey, 0);
 		PlayerPrefs.Save();
 		if (succeed)
 		{

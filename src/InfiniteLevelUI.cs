@@ -39,7 +39,7 @@ public class InfiniteLevelUI : MonoBehaviour
 
 	public RandomSound clickSound;
 
-	private bool inRefreshSubjectAnimaiton;
+	private bool inRefreshSubjectAnimation;
 
 	public bool needShowAD
 	{
@@ -52,25 +52,25 @@ public class InfiniteLevelUI : MonoBehaviour
 
 	private void Start()
 	{
-		string @string = FileBasedPrefs.GetString("infinite.best.fall", "");
-		int @int = FileBasedPrefs.GetInt("infinite.best.score", 0);
-		string text = FileBasedPrefs.GetString("infinite.fallWords", "");
-		print("infinite.fallWords:" + text);
-		if (string.IsNullOrEmpty(text) || text.Length != fallWordUI.Length || !GameWorldModifierInfinite.IsFitFallWords(text))
+		string bestFall = FileBasedPrefs.GetString(bestFallKey, "");
+		int bestScore = FileBasedPrefs.GetInt(bestScoreKey, 0);
+		string savedFallWords = FileBasedPrefs.GetString(fallWordsKey, "");
+		print("infinite.fallWords:" + savedFallWords);
+		if (string.IsNullOrEmpty(savedFallWords) || savedFallWords.Length != fallWordUI.Length || !GameWorldModifierInfinite.IsFitFallWords(savedFallWords))
 		{
-			text = GameWorldModifierInfinite.GetRandomChars(fallWordUI.Length);
-			FileBasedPrefs.SetString("infinite.fallWords", text);
+			savedFallWords = GameWorldModifierInfinite.GetRandomChars(fallWordUI.Length);
+			FileBasedPrefs.SetString(fallWordsKey, savedFallWords);
 		}
 		for (int i = 0; i < fallWordUI.Length; i++)
 		{
-			fallWordUI[i].playShow(text[i].ToString());
+			fallWordUI[i].playShow(savedFallWords[i].ToString());
 		}
-		fallWords = text;
-		if (@int > 0)
+		fallWords = savedFallWords;
+		if (bestScore > 0)
 		{
-			bestFallWordText.text = @string;
-			bestScoreText.text = GameManager.ToChineseNum(@int) + "题";
-			bestScoreText_EN.text = @int + " Pages";
+			bestFallWordText.text = bestFall;
+			bestScoreText.text = GameManager.ToChineseNum(bestScore) + "题";
+			bestScoreText_EN.text = bestScore + " Pages";
 		}
 		else
 		{
@@ -134,7 +134,7 @@ public class InfiniteLevelUI : MonoBehaviour
 
 	private void OnRefreshSubjectButton()
 	{
-		if (inRefreshSubjectAnimaiton)
+		if (inRefreshSubjectAnimation)
 		{
 			return;
 		}
@@ -157,14 +157,14 @@ public class InfiniteLevelUI : MonoBehaviour
 	private void RefreshSubject()
 	{
 		string randomChars = GameWorldModifierInfinite.GetRandomChars(fallWordUI.Length);
-		FileBasedPrefs.SetString("infinite.fallWords", randomChars);
+		FileBasedPrefs.SetString(fallWordsKey, randomChars);
 		fallWords = randomChars;
 		StartCoroutine(_RefreshSubject(randomChars));
 	}
 
 	private IEnumerator _RefreshSubject(string lastFallWords)
 	{
-		inRefreshSubjectAnimaiton = true;
+		inRefreshSubjectAnimation = true;
 		for (int i = 0; i < fallWordUI.Length; i++)
 		{
 			TargetText fallWord = fallWordUI[i];
@@ -176,6 +176,6 @@ public class InfiniteLevelUI : MonoBehaviour
 			};
 			yield return new WaitForSeconds(0.3f);
 		}
-		inRefreshSubjectAnimaiton = false;
+		inRefreshSubjectAnimation = false;
 	}
 }
