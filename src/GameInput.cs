@@ -64,12 +64,12 @@ public class GameInput : MonoBehaviour {
         text.fontSize = (int) Mathf.Lerp(104, 30, Mathf.InverseLerp(1, 7, s.Length));
     }
 
-    bool IsNeedResetButton () {
+    bool IsDefaultKeyConfig () {
         return _leftKey == KeyCode.A && _downKey == KeyCode.S && _rightKey == KeyCode.D;
     }
 
     void CheckResetButton () {
-        resetButton.SetActive(!IsNeedResetButton());
+        resetButton.SetActive(!IsDefaultKeyConfig());
     }
 
     public void ConfigLeftKey(int key) {

@@ -531,7 +531,6 @@ public class GameLevel : MonoBehaviour
 
         for (int i = 0; i < fallEls.Count; i++)
         {
-            var thisI = i;
             WordObject wordObject = fallEls[i];
             Vector2 nextPosition = wordObject.postion;
             nextPosition.y += speed;
@@ -550,7 +549,7 @@ public class GameLevel : MonoBehaviour
                 markBoard(wordObject.x, limit, wordObject);
                 Debug.Log("falls this.checkList add" + wordObject);
                 checkList.Add(wordObject);
-                fallEls.RemoveAt(thisI);
+                fallEls.RemoveAt(i);
                 i--;
             }
 
@@ -632,7 +631,7 @@ public class GameLevel : MonoBehaviour
         int lx = coordMap(x);
 
         int ly = coordMap(y);
-        if (isOB(lx, ly) || isCollision(lx, ly))
+        if (isOutOfBoard(lx, ly) || isCollision(lx, ly))
         {
             return false;
         }
@@ -641,7 +640,7 @@ public class GameLevel : MonoBehaviour
     }
     bool checkGridMove(int x, int y)
     {
-        if (isOB(x, y) || isCollision(x, y))
+        if (isOutOfBoard(x, y) || isCollision(x, y))
         {
             return false;
         }
@@ -658,7 +657,7 @@ public class GameLevel : MonoBehaviour
         }
         return false;
     }
-    bool isOB(int x, int y)
+    bool isOutOfBoard(int x, int y)
     {
         if (x < 0 || x >= width || y < 0 || y >= height)
         {
@@ -806,7 +805,7 @@ public class GameLevel : MonoBehaviour
         for (int i = 0; i < result.Count; i++)
         {
             var thisFindCombResult = result[i];
-            var boradSplitByThis = new bool[width * height];
+            var boardSplitByThis = new bool[width * height];
             var matchWords = thisFindCombResult.matchWordObjects;
             bool canUse = true;
             for (int j = 0; j < matchWords.Length; j++)
@@ -819,14 +818,14 @@ public class GameLevel : MonoBehaviour
                 }
                 else
                 {
-                    boradSplitByThis[matchWord.x + matchWord.y * width] = true;
+                    boardSplitByThis[matchWord.x + matchWord.y * width] = true;
                 }
             }
             if (canUse)
             {
                 for (int j = 0; j < width * height; j++)
                 {
-                    boardSaved[j] = boardSaved[j] || boradSplitByThis[j];
+                    boardSaved[j] = boardSaved[j] || boardSplitByThis[j];
                 }
                 saveResult.Add(result[i]);
             }
@@ -842,8 +841,7 @@ public class GameLevel : MonoBehaviour
     /// </summary>
     void checkWords(List<WordInfo> newEls)
     {
-        var sw = checkList;
-        var curWordEl = sw[0];
+        var curWordEl = checkList[0];
         int wordCounter = 0;
         var combs = findComb(curWordEl.character, curWordEl.x, curWordEl.y);
         if (combs.Length > 0 && deleteEls.IndexOf(curWordEl) < 0)
@@ -904,8 +902,8 @@ public class GameLevel : MonoBehaviour
                 }
             }
         }
-        Debug.Log("this.checkList remove" + sw[0]);
-        sw.RemoveAt(0);
+        Debug.Log("this.checkList remove" + checkList[0]);
+        checkList.RemoveAt(0);
     }
     /// <summary>
     /// Finds pieces standing over an empty cell that are neither locked nor waiting for deletion.
