@@ -153,7 +153,7 @@ public class GamePanel : MonoBehaviour
         }
     }
     int WorldToGridCoord(float x) { return Mathf.FloorToInt(x / girdSize); }
-    bool IsInPanel(int x, int y)
+    bool IsOutOfPanel(int x, int y)
     {
         if (x < 0 || x >= width || y < 0 || y >= height)
         {
@@ -163,7 +163,7 @@ public class GamePanel : MonoBehaviour
     }
     bool CheckGridMove(int x, int y)
     {
-        if (IsInPanel(x, y) || IsCollision(x, y))
+        if (IsOutOfPanel(x, y) || IsCollision(x, y))
         {
             return false;
         }
@@ -173,7 +173,7 @@ public class GamePanel : MonoBehaviour
     {
         var gridX = WorldToGridCoord(x);
         var gridY = WorldToGridCoord(y);
-        if (IsInPanel(gridX, gridY) || IsCollision(gridX, gridY))
+        if (IsOutOfPanel(gridX, gridY) || IsCollision(gridX, gridY))
         {
             return false;
         }
@@ -202,32 +202,31 @@ public class GamePanel : MonoBehaviour
         {
             return false;
         }
-        var sginX = Mathf.Sign(target - controlWord.x);
-        bool setted = false;
+        var signX = (int)Mathf.Sign(target - controlWord.x);
+        bool moved = false;
 
         var controlWordGridY1 = WorldToGridCoord(controlWord.postion.y);
         var controlWordGridY2 = WorldToGridCoord(controlWord.postion.y + girdSize * 0.6f);
-        while (controlWord.x != target && CheckGridMove(controlWord.x + (int)sginX, controlWordGridY1) &&
-            (controlWordGridY2 < height ? CheckGridMove(controlWord.x + (int)sginX, controlWordGridY2) : true)
+        while (controlWord.x != target && CheckGridMove(controlWord.x + signX, controlWordGridY1) &&
+            (controlWordGridY2 < height ? CheckGridMove(controlWord.x + signX, controlWordGridY2) : true)
             )
         {
-            controlWord.x += (int)sginX;
+            controlWord.x += signX;
             targetXGrid = controlWord.x;
             controlWord.MoveToTargetX(targetXGrid * girdSize);
-            setted = true;
+            moved = true;
         }
-        if (setted)
+        if (moved)
         {
             gameSoundManager.moveSound.Play();
         }
-        return setted;
+        return moved;
     }
     #endregion
     public void UpdateAutoMove()
     {
         for (int i = 0; i < fallList.Count; i++)
         {
-            var oldI = i;
             var a = fallList[i];
             var pos = a.postion;
             pos.y += wordFallSpeed * Time.deltaTime;
@@ -238,7 +237,7 @@ public class GamePanel : MonoBehaviour
             else
             {
                 FallPositionCheck(a, pos);
-                fallList.RemoveAt(oldI);
+                fallList.RemoveAt(i);
                 i--;
                 //fall done
             }
@@ -322,7 +321,7 @@ public class GamePanel : MonoBehaviour
     }
     public WordObject GetWord(int x, int y)
     {
-        if (x < 0 || x >= 6 || y < 0 || y >= 9)
+        if (x < 0 || x >= width || y < 0 || y >= height)
         {
             return null;
         }
@@ -576,9 +575,8 @@ public class GamePanel : MonoBehaviour
         go.targetX = x;
 
         go.character = word;
-        var wordObject = go;
-        wordObject.text.text = word._char;
-        wordObject.word = word._char;
+        go.text.text = word._char;
+        go.word = word._char;
 
         if (createPinyin)
         {
@@ -589,7 +587,7 @@ public class GamePanel : MonoBehaviour
                 BlockEffectManager.singleton.PlayEffect(go.transform.position, word.effect);
             }
         }
-        return wordObject;
+        return go;
     }
     WordObject CreateWordObjectFromInfo(WordInfo info, bool createPinyin)
     {
