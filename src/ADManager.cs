@@ -435,15 +435,15 @@ class RewardAdInteractionListener : IRewardAdInteractionListener
 {
     string id;
     AdvertisementUnion manager;
-    ExpressRewardVideoAd ad;
-    RewardVideoAd ad2;
+    ExpressRewardVideoAd expressAd;
+    RewardVideoAd rewardAd;
     AdvertisementConfig config;
     const string Advertiser = "union";
     public RewardAdInteractionListener(AdvertisementConfig config, string id, ExpressRewardVideoAd ad, AdvertisementUnion manager)
     {
         this.config = config;
         this.id = id;
-        this.ad = ad;
+        expressAd = ad;
         this.manager = manager;
         isClosed = false;
     }
@@ -451,17 +451,17 @@ class RewardAdInteractionListener : IRewardAdInteractionListener
     {
         this.config = config;
         this.id = id;
-        this.ad2 = ad;
+        rewardAd = ad;
         this.manager = manager;
         isClosed = false;
     }
     public void ShowRewardAd()
     {
         Debug.Log("RewardAdInteractionListener.ShowRewardAd:" + id);
-        if (ad != null)
-            ad.ShowRewardVideoAd();
-        else if (ad2 != null)
-            ad2.ShowRewardVideoAd();
+        if (expressAd != null)
+            expressAd.ShowRewardVideoAd();
+        else if (rewardAd != null)
+            rewardAd.ShowRewardVideoAd();
 
         ADManager.singleton.LogAD(Advertiser, config.GetADType(id), AdvertisementEvent.show);
     }
@@ -482,7 +482,7 @@ class RewardAdInteractionListener : IRewardAdInteractionListener
     public void OnAdClose()
     {
         Debug.Log("RewardAdInteractionListener.OnAdClose:" + id);
-        try { if (ad != null) ad.Dispose(); else if (ad2 != null) ad2.Dispose(); } catch (Exception e) { Debug.Log(e); }
+        try { if (expressAd != null) expressAd.Dispose(); else if (rewardAd != null) rewardAd.Dispose(); } catch (Exception e) { Debug.Log(e); }
 
         isClosed = true;
         try
@@ -526,7 +526,7 @@ public class AdvertisementUnion : IAdvertisement
     {
         Debug.Log("AdvertisementUnion.Init " + config.gameId);
         this.config = config;
-        adNative = SDK.CreateAdNative() as ByteDance.Union.AdNative;
+        adNative = SDK.CreateAdNative();
         Debug.Log(adNative);
     }
     public void Show(AdvertisementVideoType ad)

@@ -139,7 +139,7 @@ public class GameInput : MonoBehaviour {
     public GameInputData inputData;
 
     public static Vector2 Screen2World (Vector2 position) {
-        return (Vector2) Camera.main.ScreenToWorldPoint(position);
+        return Camera.main.ScreenToWorldPoint(position);
     }
 
     void UpdateTouch () {
